@@ -97,7 +97,7 @@ namespace GrDemo
         void lang_Click(object sender, EventArgs e)
         {
             string code = ((ToolStripItem)sender).Name;
-            // Translating twice into the same language would restore the untranslated texts.
+            // Nothing changes when the language is already chosen.
             if (code == Program.lang) return;
             Program.lang = code;
             Save(Program.reg_lang, code, RegistryValueKind.String);

@@ -123,12 +123,12 @@ namespace GrDemo
         {
             foreach (ToolStripItem tb in ts.Items)
             {
-                string translated = msg(tb.Text);
+                string translated = msg((tb.Tag ?? tb.Text).ToString());
                 if (translated.Length > 0)
                 {
                     // The untranslated text is kept in Tag so it can be restored when no
-                    // translation is found.
-                    tb.Tag = tb.Text;
+                    // translation is found, and looked up again on the next pass.
+                    tb.Tag = tb.Tag ?? tb.Text;
                     tb.Text = translated;
                 }
                 else if (tb.Tag != null) tb.Text = tb.Tag.ToString();
@@ -139,10 +139,10 @@ namespace GrDemo
                     ToolStripDropDownButton dropdown = (ToolStripDropDownButton)tb;
                     foreach (ToolStripItem tsi in dropdown.DropDownItems)
                     {
-                        translated = msg(tsi.Text);
+                        translated = msg((tsi.Tag ?? tsi.Text).ToString());
                         if (translated.Length > 0)
                         {
-                            tsi.Tag = tsi.Text;
+                            tsi.Tag = tsi.Tag ?? tsi.Text;
                             tsi.Text = translated;
                         }
                         else if (tsi.Tag != null) tsi.Text = tsi.Tag.ToString();
@@ -182,10 +182,10 @@ namespace GrDemo
                 {
                     if (c.GetType() == t)
                     {
-                        string translated = msg(c.Text);
+                        string translated = msg((c.Tag ?? c.Text).ToString());
                         if (translated.Length > 0)
                         {
-                            c.Tag = c.Text;
+                            c.Tag = c.Tag ?? c.Text;
                             c.Text = translated;
                             break;
                         }
@@ -205,10 +205,10 @@ namespace GrDemo
                     ListView lv = c as ListView;
                     foreach (ColumnHeader h in lv.Columns)
                     {
-                        string translated = msg(h.Text);
+                        string translated = msg((h.Tag ?? h.Text).ToString());
                         if (translated.Length > 0)
                         {
-                            h.Tag = h.Text;
+                            h.Tag = h.Tag ?? h.Text;
                             h.Text = translated;
                         }
                         else if (h.Tag != null) h.Text = h.Tag.ToString();
@@ -220,10 +220,10 @@ namespace GrDemo
                     DataGridView lv = c as DataGridView;
                     foreach (DataGridViewColumn h in lv.Columns)
                     {
-                        string translated = msg(h.HeaderText);
+                        string translated = msg((h.Tag ?? h.HeaderText).ToString());
                         if (translated.Length > 0)
                         {
-                            h.Tag = h.HeaderText;
+                            h.Tag = h.Tag ?? h.HeaderText;
                             h.HeaderText = translated;
                         }
                         else if (h.Tag != null) h.HeaderText = h.Tag.ToString();

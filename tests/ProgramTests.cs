@@ -56,6 +56,8 @@ namespace GrDemo.Tests
             Func<string[]> texts = () => new[] { label.Text, button.Text, list.Columns[0].Text, grid.Columns[0].HeaderText, drop_down.Text, item.Text };
 
             Program.TranslateForm(form);
+            // A second pass in the same language keeps the translation.
+            Program.TranslateForm(form);
             Assert.Equal(new[] { "Speichern", "Speichern", "Spalte", "Spalte", "Speichern", "Spalte" }, texts());
             Program.lang = "en";
             Program.TranslateForm(form);
