@@ -96,13 +96,13 @@ namespace GrDemo
             {
                 using (RegistryKey r = root_key.OpenSubKey(path))
                 {
-                    if (r == null || r.GetValue(value) == null) return (String)"";
+                    if (r == null || r.GetValue(value) == null) return "";
                     else return r.GetValue(value);
                 }
             } catch
             {
             }
-            return (String)"";
+            return "";
         }
 
         public static void WriteRegistry(RegistryKey root_key, string path, string value_name, Object value, RegistryValueKind kind)
