@@ -187,7 +187,6 @@ namespace GrDemo
                         {
                             c.Tag = c.Tag ?? c.Text;
                             c.Text = translated;
-                            break;
                         }
                         else if (c.Tag != null) c.Text = c.Tag.ToString();
                         break;
@@ -215,7 +214,7 @@ namespace GrDemo
 
                     }
                 }
-                if (c.GetType() == typeof(DataGridView) || c.GetType() == typeof(DataGridView))
+                if (c.GetType() == typeof(DataGridView))
                 {
                     DataGridView lv = c as DataGridView;
                     foreach (DataGridViewColumn h in lv.Columns)
