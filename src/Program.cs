@@ -216,8 +216,8 @@ namespace GrDemo
                 }
                 if (c.GetType() == typeof(DataGridView))
                 {
-                    DataGridView lv = c as DataGridView;
-                    foreach (DataGridViewColumn h in lv.Columns)
+                    DataGridView grid = c as DataGridView;
+                    foreach (DataGridViewColumn h in grid.Columns)
                     {
                         string translated = msg((h.Tag ?? h.HeaderText).ToString());
                         if (translated.Length > 0)
